@@ -1,0 +1,8 @@
+/// <summary>
+/// EFFECT is zero, so an unset field reads EFFECT.
+/// </summary>
+public enum AUDIO_TYPE
+{
+	EFFECT,
+	BACKGROUND
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CharacterShopItem : ShopItem
+{
+    public CharacterGameItem gameItem;
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// FREE is zero, so an unset field reads FREE.
+/// </summary>
+public enum GIFT_TYPE
+{
+	FREE,
+	VIDEO
+}
