@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 using UnityEngine.SocialPlatforms;
 
 /// <summary>

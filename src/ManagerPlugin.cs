@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 
 /// <summary>
 /// Bridge to native Android helper classes under the prefix package name.

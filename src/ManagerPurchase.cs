@@ -109,12 +109,12 @@ public class ManagerPurchase : MonoBehaviour, IStoreListener
 	{
 		switch (productType)
 		{
-		case ProductType_InApp.CONSUMABLE:
+		case ProductType_InApp.Consumable:
 			{
 				return ProductType.Consumable;
 			}
 
-		case ProductType_InApp.NONCONSUMABLE:
+		case ProductType_InApp.NonConsumable:
 			{
 				return ProductType.NonConsumable;
 			}

@@ -1,8 +1,0 @@
-/// <summary>
-/// EFFECT is zero, so an unset field reads EFFECT.
-/// </summary>
-public enum AUDIO_TYPE
-{
-	EFFECT,
-	BACKGROUND
-}
