@@ -60,15 +60,17 @@ public class Enemy : Character
         if (collider.tag == "bullet")
         {
             isDead = true;
+            // Read before the callback, which restarts the count on the third head shot in a row.
+            bool isBonusShot = GameController.Instance.headShotInARow == 2;
             // The callback runs before the state change, so listeners see isDead true but the old
             // animation state.
             raiseOnShooted(true);
             SetCharacterState(CharacterState.Dead);
 
             var bul = collider.GetComponent<Bullet>();
-            // Exactly the third headshot in a row shows the bonus effect; other counts show the
-            // normal hit effect.
-            if (GameController.Instance.headShotInARow == 3)
+            // The third headshot in a row shows the bonus effect; other head shots show the normal
+            // hit effect.
+            if (isBonusShot)
             {
                 
                 // Assumes the bullet collider is a child of the Spell object.

@@ -252,8 +252,7 @@ public class GameController : MonoBehaviour
         ResetGameInfo();
 
         enemySpawner.StartSpawning(moveSpeed, spawnDelayForFirstWave, true);
-        // Handlers are added on every new game; FinishGameSession removes the enemy ones, but the
-        // player's onDied handler is never removed here.
+        // Handlers are added on every new game; FinishGameSession removes them again.
         enemySpawner.enemy.onShooted += ShootedEnemy;
         enemySpawner.enemy.onDied += SpawnNextWave;
         playerCharacter.onDied += GameOver;
@@ -435,6 +434,9 @@ public class GameController : MonoBehaviour
         enemySpawner.StartSpawning(moveSpeed, spawnDelayForFirstWave, true);
 
         ChangeTheme();
+        // The new theme brings a new enemy, which needs the handlers of the running game.
+        enemySpawner.enemy.onShooted += ShootedEnemy;
+        enemySpawner.enemy.onDied += SpawnNextWave;
         SetGameState(GameState.Game);
     }
 
@@ -552,6 +554,7 @@ public class GameController : MonoBehaviour
     {
         enemySpawner.enemy.onDied -= SpawnNextWave;
         enemySpawner.enemy.onShooted -= ShootedEnemy;
+        playerCharacter.onDied -= GameOver;
         enemySpawner.StopSpawning();
     }
 

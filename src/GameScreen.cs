@@ -60,14 +60,18 @@ public class GameScreen : Screen
         {
             scoreAnimator.CrossFade("set_score", 0);
         }
+        else
+        {
+            // A game starts at zero, so its first pass of the high score shows the record message.
+            isRecord = false;
+        }
 
         scoreText.text = newScore.ToString();
     }
 
     private void SetScoreMessage(int newScore)
     {
-        // isRecord is never reset in the code shown, so the record message shows at most once per
-        // screen instance.
+        // isRecord is cleared when a game starts, so the record message shows once a game.
         if (newScore > GameController.Instance.playerData.HighScore && !isRecord)
         {
             isRecord = true;

@@ -145,7 +145,7 @@ public class ManagerPurchase : MonoBehaviour, IStoreListener
 		{
 			nDataProduct.Earn();
 
-			if (nDataProduct.product == PRODUCT.REMOVEADS)
+			if (nDataProduct.product == PRODUCT.REMOVEADS || nDataProduct.product == PRODUCT.BUYALL)
 			{
 				ManagerAds.RemoveBanner();
 			}
@@ -309,7 +309,7 @@ public class ManagerPurchase : MonoBehaviour, IStoreListener
 		if (args.purchasedProduct != null) {
 			nDataProduct.Earn();
 
-			if (nDataProduct.product == PRODUCT.REMOVEADS)
+			if (nDataProduct.product == PRODUCT.REMOVEADS || nDataProduct.product == PRODUCT.BUYALL)
 			{
 				ManagerAds.RemoveBanner();
 			}

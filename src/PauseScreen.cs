@@ -44,6 +44,7 @@ public class PauseScreen : Screen
 
     public void ShowLeaderboard()
     {
+        ManagerPlayServices.Instance.ShowLeaderBoard();
     }
 
     public void Replay()
