@@ -154,7 +154,7 @@ namespace UnityEngine
             }
             foreach (Coroutine coroutine in coroutines)
             {
-                if (coroutine.owner.gameObject == gameObject)
+                if (ReferenceEquals(coroutine.owner.gameObject, gameObject))
                 {
                     coroutine.done = true;
                 }
