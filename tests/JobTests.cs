@@ -1,0 +1,287 @@
+using AppodealAds.Unity.Api;
+using Facebook.Unity;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+using State = GameController.GameState;
+
+/// <summary>
+/// One test a job of the game, played from a fresh launch as a user plays it.
+/// </summary>
+public class JobTests : Play
+{
+    [Fact]
+    public void LaunchShowsTheStartScreenAndStartsTheServices()
+    {
+        Game.Wait(1);
+        StartScreen start = Screen<StartScreen>();
+        Assert.Equal(State.Start, Controller.CurrentState);
+        Assert.Equal("High Score: 0", start.bestScoreText.text);
+        Assert.Contains(start.messageText.text, start.messages);
+        Assert.Equal("0", Controller.uiManager.coinsText.text);
+        Assert.Equal("background_" + Controller.CurrentTheme, Controller.enemySpawner.environmentController.backgroundRenderer.sprite.name);
+        Assert.Equal("Enemy" + Controller.CurrentTheme + "(Clone)", Controller.enemySpawner.enemy.name);
+        Assert.Contains("plays background at volume 1", Game.Show());
+        Assert.Contains("AndroidNativeAudio.load(UISounds/unlock.mp3)", Log);
+        Assert.True(Appodeal.bannerShown);
+        Assert.True(Social.localUser.authenticated);
+        Assert.True(FB.IsInitialized);
+        Assert.Equal("USD 0.99", ManagerPurchase.Instance.GetDataProductByProduct(PRODUCT.COINS1).localizedPrice);
+    }
+
+    [Fact]
+    public void TheStartScreenRatesMutesShowsTheLeaderboardAndOpensTheShop()
+    {
+        StartScreen start = Screen<StartScreen>();
+        Tap("Rate");
+        Assert.Contains("Application.OpenURL(market://details?id=com.prilaria.magichero)", Log);
+        Tap("Mute");
+        Assert.False(ManagerSounds.SoundsOn);
+        Assert.Equal(start.soundOffSprite, start.muteImage.overrideSprite);
+        Assert.Contains("plays background at volume 0", Game.Show());
+        Tap("Leaderboard");
+        Assert.Contains("ShowLeaderboardUI(YOUR_LEADERBOARD_ID)", Log);
+        Tap("Shop");
+        Assert.Equal(State.CharacterShop, Controller.CurrentState);
+    }
+
+    [Fact]
+    public void AGameTeachesAimsPaysAHeadShotAndBringsTheNextWave()
+    {
+        StartGame();
+        GameScreen screen = Screen<GameScreen>();
+        Assert.True(screen.tutorialPanel.activeSelf);
+        Tap("CloseTutorial");
+        Assert.False(screen.tutorialPanel.activeSelf);
+        Assert.True(Data.IsTutorialPassed);
+
+        Game.Hold(1);
+        Game.Wait(1);
+        Assert.Equal(1, Controller.CurrentScore);
+        Assert.Equal("1", screen.scoreText.text);
+        Assert.InRange(Data.Coins, GameController.MIN_HEADSHOT_COINS_NUM, GameController.MAX_HEADSHOT_COINS_NUM);
+        Assert.EndsWith("+" + Data.Coins, screen.messageText.text);
+        Assert.Equal("NEW RECORD!", screen.bigMessageText.text);
+        Assert.Contains("harry_hit.mp3", Log);
+        string world = Game.Show();
+        Assert.Contains("ParticleHitChar(Clone)", world);
+        Assert.Contains("Diamond(Clone)", world);
+
+        Game.Wait(2);
+        Assert.False(Controller.enemySpawner.enemy.isDead);
+        Assert.True(Controller.playerCharacter.isReadyForShot);
+        Assert.Equal(Character.CharacterState.Idle, Controller.playerCharacter.currentState);
+    }
+
+    [Fact]
+    public void AMissIsAnsweredByTheEnemyAndEndsOnTheFinishScreen()
+    {
+        StartGame();
+        Shoot(1);
+        Miss();
+        Assert.Equal(Character.CharacterState.Dead, Controller.playerCharacter.currentState);
+        FinishScreen finish = Screen<FinishScreen>();
+        Assert.Equal(State.Finish, Controller.CurrentState);
+        Assert.Equal("-1-", finish.scoreText.text);
+        Assert.Equal(1, finish.starsAnimator.GetInteger("count"));
+        Assert.True(finish.recordImage.enabled);
+        Assert.Equal("50", finish.buyBackByCoinsPriceText.text);
+        Assert.Equal("WATCH VIDEO", finish.Text_BuyBackVideo.text);
+        Assert.Contains("PlayGamesPlatform.ReportScore(1, YOUR_LEADERBOARD_ID)", Log);
+    }
+
+    [Fact]
+    public void PauseGoesHomeOrResumesAnsweringAMissMadeMeanwhile()
+    {
+        StartGame();
+        Tap("Pause");
+        Assert.Equal(State.Pause, Controller.CurrentState);
+        Tap("Home");
+        Assert.Equal(State.Start, Controller.CurrentState);
+        Assert.False(Controller.enemySpawner.currentTower.gameObject.activeSelf);
+
+        StartGame();
+        Game.Hold(1.5f);
+        Tap("Pause");
+        Game.Wait(2);
+        Assert.True(GameController.missed);
+        Assert.NotEqual(Character.CharacterState.Dead, Controller.playerCharacter.currentState);
+        Tap("Continue");
+        Game.Wait(1);
+        Assert.Equal(Character.CharacterState.Dead, Controller.playerCharacter.currentState);
+    }
+
+    [Fact]
+    public void TheFinishScreenRevivesForCoinsOrByVideoSharesAndRestarts()
+    {
+        StartGame();
+        Miss();
+        Controller.AddCoins();
+        Tap("Revive");
+        Assert.Equal(State.Game, Controller.CurrentState);
+        Assert.Equal(50, Data.Coins);
+
+        Game.Wait(2);
+        Miss();
+        Assert.Equal("100", Screen<FinishScreen>().buyBackByCoinsPriceText.text);
+        Tap("Video");
+        Assert.Contains("Appodeal.show(REWARDED_VIDEO)", Log);
+        Assert.Equal(State.Game, Controller.CurrentState);
+
+        Game.Wait(2);
+        Miss();
+        Tap("Share");
+        Assert.Contains("prilaria.ge.unityhelperplagin.CommonHelper.IntentShare(", Log);
+        Tap("Restart");
+        Assert.Equal(State.Game, Controller.CurrentState);
+        Assert.Equal(0, Controller.CurrentScore);
+    }
+
+    [Fact]
+    public void TheCharacterShopPreviewsBuysChoosesAndLeadsToSpellsAndBank()
+    {
+        Tap("Shop");
+        CharacterShopScreen shop = Screen<CharacterShopScreen>();
+        Tap("ron");
+        Assert.Equal("ron(Clone)", Controller.playerCharacter.name);
+        Assert.Equal("spell_ron", shop.spellIconImage.overrideSprite.name);
+        Assert.Equal("100", shop.buyText.text);
+        Controller.AddCoins();
+        Tap("Select");
+        Assert.Equal(0, Data.Coins);
+        Assert.True(Data.IsCharacterAvailable(Vars.Instance.characterGameItems[1]));
+        Assert.Equal("unlock", Controller.playerCharacter.animator.state);
+        Tap("Spells");
+        Assert.Equal(State.SpellShop, Controller.CurrentState);
+        Tap("Back");
+        Tap("Bank");
+        Assert.Equal(State.Bank, Controller.CurrentState);
+        Tap("Back");
+        Tap("ron");
+        Tap("Select");
+        Assert.Equal(State.Start, Controller.CurrentState);
+        Assert.Equal("ron", Data.CurrentCharacterItem.id);
+        Tap("Shop");
+        Tap("Back");
+        Assert.Equal(State.Start, Controller.CurrentState);
+    }
+
+    [Fact]
+    public void TheSpellShopPreviewsBuysAndEquipsASpell()
+    {
+        Tap("Shop");
+        Tap("Spells");
+        Tap("hermione");
+        Assert.Contains("hermione_shoot.mp3", Log);
+        Assert.Equal("120", Screen<SpellShopScreen>().buyText.text);
+        Controller.AddCoins();
+        Controller.AddCoins();
+        Tap("Select");
+        Assert.Equal(80, Data.Coins);
+        Tap("Select");
+        Assert.Equal(State.CharacterShop, Controller.CurrentState);
+        Assert.Equal("hermione", Data.CurrentSpellItem.id);
+        Tap("Spells");
+        Tap("Bank");
+        Assert.Equal(State.Bank, Controller.CurrentState);
+    }
+
+    [Fact]
+    public void TheBankShowsPricesFailsUnpaidAndPaysWithTheTestSwitch()
+    {
+        Tap("Shop");
+        Tap("Bank");
+        BankScreen bank = Screen<BankScreen>();
+        Assert.Equal("USD 0.99", bank.pack1Price.text);
+        Assert.False(bank.restorePurchase.gameObject.activeSelf);
+        Assert.True(Game.Tap("Pack1"));
+        Assert.Equal("Purchase failed!", bank.messageText.text);
+        Assert.Equal(0, Data.Coins);
+
+        UnityPurchasing.paysForTests = true;
+        Tap("Pack1");
+        Assert.Equal(1300, Data.Coins);
+        Tap("Back");
+        Assert.Equal(State.CharacterShop, Controller.CurrentState);
+    }
+
+    [Fact]
+    public void ProgressSurvivesARestart()
+    {
+        StartGame();
+        Tap("CloseTutorial");
+        Shoot(1);
+        Miss();
+        Tap("Home");
+        Tap("Mute");
+        int coins = Data.Coins;
+
+        Relaunch(2);
+        Assert.Equal(coins, Data.Coins);
+        Assert.Equal(1, Data.HighScore);
+        Assert.True(Data.IsTutorialPassed);
+        Assert.False(ManagerSounds.SoundsOn);
+        Assert.Equal("High Score: 1", Screen<StartScreen>().bestScoreText.text);
+    }
+
+    [Fact]
+    public void TheNativeHelpersLoggerEditorCommandsPauseKeyAndStarSoundWork()
+    {
+        GameObject plugin = Game.Find("ManagerPlugin");
+        EngineHost.Send(plugin, "Alert", "Hello");
+        EngineHost.Send(plugin, "CreateWebView", "Title", "http://localhost/page");
+        EngineHost.Send(plugin, "CreateImageForDownload", "Title", "http://localhost/image.png");
+        EngineHost.Send(plugin, "Vibrate");
+        EngineHost.Send(plugin, "FlashLightOn", "true");
+        EngineHost.Send(plugin, "FlashLightOn", "true");
+        Assert.Contains("CommonHelper.Alert(\"Hello\")", Log);
+        Assert.Contains("CommonHelper.CreateWebView(\"Title\", \"http://localhost/page\")", Log);
+        Assert.Contains("CommonHelper.CreateImageForDownload(", Log);
+        Assert.Contains("CameraHelper.Vibrate()", Log);
+        Assert.Contains("setFlashMode(\"torch\")", Log);
+        Assert.Contains("setFlashMode(\"off\")", Log);
+        bool near = false;
+        ManagerPlugin.Instance.callBackProximitySensor = value => near = value;
+        EngineHost.Send(plugin, "CallBackProximity", "true");
+        Assert.True(near);
+
+        Assert.Contains("LogIn\nLogin Sucess", Logger1.Instance.Text_Messages.text);
+        EngineHost.Send(Game.Find("GameController"), "AddCoins");
+        Assert.Equal(100, Data.Coins);
+        EngineHost.Send(Game.Find("GameController"), "ClearPlayerPrefs");
+        Assert.False(PlayerPrefs.HasKey("Data"));
+        EngineHost.PressKey("space");
+        Game.Wait(0.1f);
+        Assert.Contains("Debug.Break()", Log);
+
+        StartGame();
+        Miss();
+        EngineHost.Send(Game.Find("Stars"), "PlayStarClip");
+        Assert.Contains("UISounds/star.mp3", Log);
+    }
+
+    [Fact]
+    public void TheDecorMovesAndTheGroundScrollsWhileATowerComesIn()
+    {
+        EnvironmentController environment = Controller.enemySpawner.environmentController;
+        Transform cloud = Game.Find("Clouds").transform.GetChild(0);
+        Transform horizon = environment.horizonParent.GetChild(0);
+        Transform ground = environment.land[0].transform;
+        Vector3 cloudStart = cloud.position;
+        Vector3 horizonStart = horizon.position;
+        Vector3 moonStart = environment.moonRenderer.transform.position;
+        Vector3 groundStart = ground.position;
+        Game.Wait(1);
+        Assert.True(cloud.position.x < cloudStart.x);
+        Assert.True(horizon.position.x < horizonStart.x);
+        Assert.NotEqual(moonStart, environment.moonRenderer.transform.position);
+        Assert.Equal(groundStart, ground.position);
+        Assert.True(Game.Find("Stars").transform.childCount >= 3);
+
+        Game.Wait(60);
+        Assert.InRange(cloud.position.x, -11.1f, 11f);
+
+        Tap("Play");
+        Assert.NotEqual(groundStart, ground.position);
+    }
+}
