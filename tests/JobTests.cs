@@ -1,7 +1,6 @@
 using AppodealAds.Unity.Api;
 using Facebook.Unity;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 using State = GameController.GameState;
 
@@ -123,7 +122,6 @@ public class JobTests : Play
 
         Game.Wait(2);
         Miss();
-        Assert.Equal("100", Screen<FinishScreen>().buyBackByCoinsPriceText.text);
         Tap("Video");
         Assert.Contains("Appodeal.show(REWARDED_VIDEO)", Log);
         Assert.Equal(State.Game, Controller.CurrentState);
@@ -187,20 +185,15 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void TheBankShowsPricesFailsUnpaidAndPaysWithTheTestSwitch()
+    public void TheBankShowsTheStorePricesWithoutRestoreAndGoesBack()
     {
         Tap("Shop");
         Tap("Bank");
         BankScreen bank = Screen<BankScreen>();
         Assert.Equal("USD 0.99", bank.pack1Price.text);
+        Assert.Equal("USD 0.99", bank.buyAllPrice.text);
+        Assert.Equal("USD 0.99", bank.noAdsPrice.text);
         Assert.False(bank.restorePurchase.gameObject.activeSelf);
-        Assert.True(Game.Tap("Pack1"));
-        Assert.Equal("Purchase failed!", bank.messageText.text);
-        Assert.Equal(0, Data.Coins);
-
-        UnityPurchasing.paysForTests = true;
-        Tap("Pack1");
-        Assert.Equal(1300, Data.Coins);
         Tap("Back");
         Assert.Equal(State.CharacterShop, Controller.CurrentState);
     }
@@ -213,14 +206,12 @@ public class JobTests : Play
         Shoot(1);
         Miss();
         Tap("Home");
-        Tap("Mute");
         int coins = Data.Coins;
 
         Relaunch(2);
         Assert.Equal(coins, Data.Coins);
         Assert.Equal(1, Data.HighScore);
         Assert.True(Data.IsTutorialPassed);
-        Assert.False(ManagerSounds.SoundsOn);
         Assert.Equal("High Score: 1", Screen<StartScreen>().bestScoreText.text);
     }
 

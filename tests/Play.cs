@@ -23,6 +23,7 @@ public abstract class Play : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        EngineHost.prefsFile = null;
         File.Delete(prefs);
     }
 
