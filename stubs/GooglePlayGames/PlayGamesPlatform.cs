@@ -8,8 +8,6 @@ namespace GooglePlayGames
 {
     public class PlayGamesPlatform : ISocialPlatform
     {
-        static bool debugLogEnabled = false;
-
         PlayGamesLocalUser user = new PlayGamesLocalUser();
         // The best score reported to each leaderboard id.
         Dictionary<string, long> bestScores = new Dictionary<string, long>();
@@ -20,12 +18,7 @@ namespace GooglePlayGames
 
         public static bool DebugLogEnabled
         {
-            get { return debugLogEnabled; }
-            set
-            {
-                Debug.Log("PlayGamesPlatform.DebugLogEnabled = " + value);
-                debugLogEnabled = value;
-            }
+            set { Debug.Log("PlayGamesPlatform.DebugLogEnabled = " + value); }
         }
 
         /// <summary>

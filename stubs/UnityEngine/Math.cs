@@ -444,37 +444,28 @@ namespace UnityEngine
     [Serializable]
     public struct Rect
     {
-        private float m_X;
-        private float m_Y;
         private float m_Width;
         private float m_Height;
 
         public Rect(float x, float y, float width, float height)
         {
-            m_X = x;
-            m_Y = y;
             m_Width = width;
             m_Height = height;
         }
 
-        public float x { get { return m_X; } set { m_X = value; } }
-        public float y { get { return m_Y; } set { m_Y = value; } }
-        public float width { get { return m_Width; } set { m_Width = value; } }
-        public float height { get { return m_Height; } set { m_Height = value; } }
+        public float width { get { return m_Width; } }
+        public float height { get { return m_Height; } }
     }
 
     public struct Bounds
     {
-        private Vector3 m_Center;
         private Vector3 m_Size;
 
         public Bounds(Vector3 center, Vector3 size)
         {
-            m_Center = center;
             m_Size = size;
         }
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+        public Vector3 size { get { return m_Size; } }
     }
 }

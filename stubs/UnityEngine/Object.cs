@@ -166,7 +166,7 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
-        public Component AddComponent(Type type)
+        private Component AddComponent(Type type)
         {
             Component component = (Component)Activator.CreateInstance(type, true);
             Cloner.FillDefaults(component, 0);
@@ -209,18 +209,13 @@ namespace UnityEngine
 
         public void SendMessage(string methodName)
         {
-            SendMessage(methodName, null);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
             bool received = false;
             foreach (Component component in components.ToArray())
             {
                 if (World.FindMessage(component.GetType(), methodName) != null)
                 {
                     received = true;
-                    World.Call(component, methodName, value);
+                    World.Call(component, methodName);
                 }
             }
             if (!received)

@@ -10,7 +10,6 @@ public static class iTween
     // Only linear movement is done; the ease type is accepted and ignored.
     public enum EaseType
     {
-        linear,
         easeInQuad
     }
 
