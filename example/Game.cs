@@ -156,7 +156,7 @@ public static class Game
         }
         catch (Exception e)
         {
-            if (!(e is IndexOutOfRangeException || e is FormatException))
+            if (!(e is IndexOutOfRangeException || e is FormatException || e is InvalidCastException))
             {
                 throw;
             }

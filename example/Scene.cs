@@ -458,6 +458,9 @@ public static class Scene
         finish.recordImage = Picture("Record", top, Spr("record"));
         finish.starsAnimator = Animated(Make("Stars", top, true));
         finish.starsAnimator.gameObject.AddComponent<StarClipSoundPlayer>().starClip = AudioClip.Create("star", 22050, 1, 44100, false);
+        // Its animation sounds the star as the star comes up.
+        finish.starsAnimator.defaultState = "stars_show";
+        finish.starsAnimator.AddEvent("stars_show", 0.5f, "PlayStarClip");
         finish.messageBox = Make("MessageBox", top, true);
         finish.messageImage = Picture("Face", finish.messageBox.transform, null);
         finish.messages = new List<Sprite> { Spr("face_sad"), Spr("face_angry"), Spr("face_crying") };

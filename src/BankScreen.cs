@@ -62,6 +62,7 @@ public class BankScreen : Screen
             },
             (dataProduct, reason) =>
             {
+                this.isPurchasing = false;
                 this.ShowMessage(this.failedPurchaseMessage, 1f);
             },
             restored =>

@@ -265,6 +265,7 @@ public class CharacterShopScreen : ShopScreen
 
         active = false;
         GameController.Instance.playerData.CurrentCharacterItem = currentShopItem.gameItem;
+        GameController.Instance.CreatePlayer(GameController.Instance.playerData.CurrentCharacterItem, GameController.Instance.playerData.CurrentSpellItem);
         GameController.Instance.SetGameState(GameController.GameState.Start);
         // The base call only plays the choose sound, so calling it after the state change does not
         // alter the switch.

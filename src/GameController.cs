@@ -267,6 +267,7 @@ public class GameController : MonoBehaviour
         {
             CurrentScore = 0;
             headShotCount = 0;
+            headShotInARow = 0;
         }
         else
         {

@@ -148,6 +148,7 @@ public class ManagerPlugin : MonoBehaviour
 
     public void CallBackTrace( string value)
     {
+        Logger1.AddMessage(value);
     }
 
     /// <summary>

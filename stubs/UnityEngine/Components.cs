@@ -76,6 +76,8 @@ namespace UnityEngine
 
         public float speed = 1f;
         public string state;
+        // The state played from its start each time the object is enabled.
+        public string defaultState;
         public Dictionary<string, object> parameters = new Dictionary<string, object>();
         [SerializeField]
         private List<StateEvent> events = new List<StateEvent>();
@@ -89,6 +91,14 @@ namespace UnityEngine
             stateEvent.length = length;
             stateEvent.message = message;
             events.Add(stateEvent);
+        }
+
+        private void OnEnable()
+        {
+            if (!string.IsNullOrEmpty(defaultState))
+            {
+                CrossFade(defaultState, 0f);
+            }
         }
 
         public void CrossFade(string stateName, float transitionDuration)
@@ -207,7 +217,6 @@ namespace UnityEngine
 
     public enum ParticleSystemStopBehavior
     {
-        StopEmittingAndClear,
         StopEmitting
     }
 

@@ -176,7 +176,7 @@ namespace UnityEngine
             }
             if (!received)
             {
-                Debug.LogError("SendMessage " + method + " has no receiver!");
+                Debug.LogError("No component of " + target.name + " takes the message " + method);
             }
         }
 

@@ -52,13 +52,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public Vector3(float x, float y)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = 0f;
-        }
-
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
@@ -105,11 +98,6 @@ namespace UnityEngine
         }
 
         public static Vector3 operator *(Vector3 a, float d)
-        {
-            return new Vector3(a.x * d, a.y * d, a.z * d);
-        }
-
-        public static Vector3 operator *(float d, Vector3 a)
         {
             return new Vector3(a.x * d, a.y * d, a.z * d);
         }
@@ -444,28 +432,23 @@ namespace UnityEngine
     [Serializable]
     public struct Rect
     {
-        private float m_Width;
-        private float m_Height;
+        public float width;
+        public float height;
 
         public Rect(float x, float y, float width, float height)
         {
-            m_Width = width;
-            m_Height = height;
+            this.width = width;
+            this.height = height;
         }
-
-        public float width { get { return m_Width; } }
-        public float height { get { return m_Height; } }
     }
 
     public struct Bounds
     {
-        private Vector3 m_Size;
+        public Vector3 size;
 
         public Bounds(Vector3 center, Vector3 size)
         {
-            m_Size = size;
+            this.size = size;
         }
-
-        public Vector3 size { get { return m_Size; } }
     }
 }

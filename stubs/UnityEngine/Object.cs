@@ -58,16 +58,6 @@ namespace UnityEngine
             return name + " (" + GetType().Name + ")";
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
@@ -111,7 +101,7 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
+        public GameObject() : this("GameObject")
         {
         }
 
@@ -220,7 +210,7 @@ namespace UnityEngine
             }
             if (!received)
             {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                Debug.LogError("No component of " + name + " takes the message " + methodName);
             }
         }
     }
@@ -302,7 +292,7 @@ namespace UnityEngine
         {
             if (!gameObject.activeInHierarchy)
             {
-                Debug.LogWarning("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogWarning("StartCoroutine on " + name + ", which is inactive: nothing started");
                 return null;
             }
             Coroutine coroutine = new Coroutine(this, routine);

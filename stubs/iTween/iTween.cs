@@ -82,8 +82,7 @@ public static class iTween
     {
         public float from = 0f;
         public float to = 0f;
-        // iTween's own default length.
-        public float time = 1f;
+        public float time = 0f;
         public float elapsed = 0f;
         public Action<object> onUpdate = null;
         public Action<object> onComplete = null;
