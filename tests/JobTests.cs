@@ -2,6 +2,7 @@ using AppodealAds.Unity.Api;
 using Facebook.Unity;
 using UnityEngine;
 using Xunit;
+using CharacterState = Character.CharacterState;
 using State = GameController.GameState;
 
 /// <summary>
@@ -69,7 +70,7 @@ public class JobTests : Play
         Game.Wait(2);
         Assert.False(Controller.enemySpawner.enemy.isDead);
         Assert.True(Controller.playerCharacter.isReadyForShot);
-        Assert.Equal(Character.CharacterState.Idle, Controller.playerCharacter.currentState);
+        Assert.Equal(CharacterState.Idle, Controller.playerCharacter.currentState);
     }
 
     [Fact]
@@ -78,7 +79,7 @@ public class JobTests : Play
         StartGame();
         Shoot(1);
         Miss();
-        Assert.Equal(Character.CharacterState.Dead, Controller.playerCharacter.currentState);
+        Assert.Equal(CharacterState.Dead, Controller.playerCharacter.currentState);
         FinishScreen finish = Screen<FinishScreen>();
         Assert.Equal(State.Finish, Controller.CurrentState);
         Assert.Equal("-1-", finish.scoreText.text);
@@ -104,10 +105,10 @@ public class JobTests : Play
         Tap("Pause");
         Game.Wait(2);
         Assert.True(GameController.missed);
-        Assert.NotEqual(Character.CharacterState.Dead, Controller.playerCharacter.currentState);
+        Assert.NotEqual(CharacterState.Dead, Controller.playerCharacter.currentState);
         Tap("Continue");
         Game.Wait(1);
-        Assert.Equal(Character.CharacterState.Dead, Controller.playerCharacter.currentState);
+        Assert.Equal(CharacterState.Dead, Controller.playerCharacter.currentState);
     }
 
     [Fact]
@@ -206,13 +207,33 @@ public class JobTests : Play
         Shoot(1);
         Miss();
         Tap("Home");
-        int coins = Data.Coins;
+        Data.Coins = 1000;
+        Assert.True(Data.BuyCharacter(Character("ron")));
+        Assert.True(Data.BuyCharacter(Character("dobby")));
+        Data.CurrentCharacterItem = Character("ron");
+        Assert.True(Data.BuySpell(Character("ron"), Spell("hermione")));
+        Data.CurrentSpellItem = Spell("hermione");
+        Data.IsTakenAGift = true;
+        Data.Coins = 777;
 
         Relaunch(2);
-        Assert.Equal(coins, Data.Coins);
+        Assert.Equal(777, Data.Coins);
+        Assert.Equal("777", Text("Count"));
         Assert.Equal(1, Data.HighScore);
+        Assert.Equal("High Score: 1", Text("HighScore"));
         Assert.True(Data.IsTutorialPassed);
-        Assert.Equal("High Score: 1", Screen<StartScreen>().bestScoreText.text);
+        Assert.True(Data.IsTakenAGift);
+        Assert.False(Data.AllCharacters);
+        Assert.True(Data.IsCharacterAvailable(Character("harry")));
+        Assert.True(Data.IsCharacterAvailable(Character("dobby")));
+        Assert.True(Data.IsSpellForCharacterAvailable(Character("ron"), Spell("hermione")));
+        Assert.True(Data.IsSpellForCharacterAvailable(Character("ron"), Spell("ron")));
+        Assert.False(Data.IsSpellForCharacterAvailable(Character("harry"), Spell("hermione")));
+        Assert.Equal("ron", Data.CurrentCharacterItem.id);
+        Assert.Equal("hermione", Data.CurrentSpellItem.id);
+        Assert.Equal("dobby", Data.GetSpellId(Character("dobby")));
+        Assert.StartsWith("ron", Controller.playerCharacter.name);
+        Assert.Equal("hermione", Controller.playerCharacter.spell.spellName);
     }
 
     [Fact]
@@ -235,6 +256,8 @@ public class JobTests : Play
         ManagerPlugin.Instance.callBackProximitySensor = value => near = value;
         EngineHost.Send(plugin, "CallBackProximity", "true");
         Assert.True(near);
+        EngineHost.Send(plugin, "CallBackTrace", "hello");
+        Assert.EndsWith("hello\n", Logger1.Instance.Text_Messages.text);
 
         Assert.Contains("LogIn\nLogin Sucess", Logger1.Instance.Text_Messages.text);
         EngineHost.Send(Game.Find("GameController"), "AddCoins");
@@ -245,10 +268,15 @@ public class JobTests : Play
         Game.Wait(0.1f);
         Assert.Contains("Debug.Break()", Log);
 
+        // The stars come up, each with its sound, only in a game that earns one.
         StartGame();
         Miss();
-        EngineHost.Send(Game.Find("Stars"), "PlayStarClip");
-        Assert.Contains("UISounds/star.mp3", Log);
+        Assert.DoesNotContain("play(UISounds/star.mp3", Log);
+        Tap("Restart");
+        Game.Wait(2);
+        Shoot(1);
+        Miss();
+        Assert.Contains("play(UISounds/star.mp3", Log);
     }
 
     [Fact]

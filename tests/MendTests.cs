@@ -1,7 +1,4 @@
 using System.Text.RegularExpressions;
-using AppodealAds.Unity.Api;
-using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
@@ -19,35 +16,6 @@ public class MendTests : Play
     }
 
     [Fact]
-    public void OnlyTheThirdHeadShotInARowShowsTheBonusEffect()
-    {
-        StartGame();
-        Game.Hold(1);
-        Game.Wait(1);
-        Assert.Contains("ParticleHitChar(Clone)", Game.Show());
-        Assert.DoesNotContain("ParticleHitBonus(Clone)", Game.Show());
-        Game.Wait(2);
-        Shoot(1);
-        Game.Hold(1);
-        Game.Wait(1);
-        Assert.Equal(3, Controller.CurrentScore);
-        Assert.Contains("ParticleHitBonus(Clone)", Game.Show());
-    }
-
-    [Fact]
-    public void ARecordInALaterGameShowsTheRecordMark()
-    {
-        StartGame();
-        Miss();
-        Tap("Restart");
-        Game.Wait(2);
-        Shoot(1);
-        Miss();
-        Assert.Equal(1, Data.HighScore);
-        Assert.True(Screen<FinishScreen>().recordImage.enabled);
-    }
-
-    [Fact]
     public void AfterReplayAHitPaysAndTheNextWaveComes()
     {
         StartGame();
@@ -61,7 +29,7 @@ public class MendTests : Play
     }
 
     [Fact]
-    public void TheRecordMessageShowsOnceInEachGameThatPassesTheHighScore()
+    public void TheRecordMessageAndMarkShowInEachGameThatPassesTheHighScore()
     {
         StartGame();
         Shoot(1);
@@ -73,17 +41,8 @@ public class MendTests : Play
         Shoot(1);
         Shoot(1);
         Assert.Equal(2, Regex.Matches(Log, "play\\(UISounds/record.mp3").Count);
-    }
-
-    [Fact]
-    public void BuyAllRemovesTheBanner()
-    {
-        Tap("Shop");
-        Tap("Bank");
-        UnityPurchasing.paysForTests = true;
-        Tap("BuyAll");
-        Assert.True(Data.AllCharacters);
-        Assert.False(Appodeal.bannerShown);
-        Assert.Equal(-1, PlayerPrefs.GetInt("BannerAds"));
+        Miss();
+        Assert.Equal(3, Data.HighScore);
+        Assert.True(Screen<FinishScreen>().recordImage.enabled);
     }
 }

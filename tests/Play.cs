@@ -58,6 +58,16 @@ public abstract class Play : IDisposable
         Game.Wait(1.5f);
     }
 
+    protected static CharacterGameItem Character(string id)
+    {
+        return Vars.Instance.characterGameItems.Find(item => item.id == id);
+    }
+
+    protected static GameItem Spell(string id)
+    {
+        return Vars.Instance.spellGameItems.Find(item => item.id == id);
+    }
+
     protected static string Text(string name)
     {
         return Game.Find(name).GetComponent<Text>().text;

@@ -19,16 +19,6 @@ public class RuleTests : Play
         return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
     }
 
-    private static CharacterGameItem Character(string id)
-    {
-        return Vars.Instance.characterGameItems.Find(item => item.id == id);
-    }
-
-    private static GameItem Spell(string id)
-    {
-        return Vars.Instance.spellGameItems.Find(item => item.id == id);
-    }
-
     private static bool Active(string name)
     {
         return Game.Find(name) != null;
@@ -48,22 +38,35 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void ShotsPayTheirRangeAndTheThirdHeadShotInARowPaysTheBonus()
+    public void ShotsPayTheirRangeAndTheThirdHeadShotInARowOfAGamePaysTheBonus()
     {
         StartGame();
         // H: a head shot (7..10), B: a body shot (3..6), which breaks the streak, so only the last
-        // of the three head shots after it is the third in a row (15..23, with the bonus).
+        // of the three head shots after it is the third in a row (15..23, with the bonus and its
+        // effect).
         string shots = "HHBHHHBBBB";
         for (int i = 0; i < shots.Length; i++)
         {
             bool bonus = i == 5;
             int before = Data.Coins;
-            Shoot(shots[i] == 'H' ? 1f : 0.6f);
+            Game.Hold(shots[i] == 'H' ? 1f : 0.6f);
+            Game.Wait(1);
+            Assert.Equal(bonus, Game.Show().Contains("ParticleHitBonus(Clone)"));
+            Game.Wait(2);
             Assert.InRange(Data.Coins - before, bonus ? 15 : shots[i] == 'H' ? 7 : 3, bonus ? 23 : shots[i] == 'H' ? 10 : 6);
             Assert.Equal(i < 5 ? 0 : 1, Count(Log, "play(UISounds/bonus"));
         }
         Assert.Equal(shots.Length, Controller.CurrentScore);
         Assert.Equal(5, Controller.headShotCount);
+
+        // A new game starts its streak afresh.
+        Shoot(1);
+        Shoot(1);
+        Tap("Pause");
+        Tap("Replay");
+        Game.Wait(2);
+        Shoot(1);
+        Assert.Equal(1, Count(Log, "play(UISounds/bonus"));
     }
 
     [Fact]
@@ -214,7 +217,7 @@ public class RuleTests : Play
         Assert.Equal(GameController.GameState.SpellShop, Controller.CurrentState);
         Assert.Equal("harry", Data.CurrentSpellItem.id);
         Tap("Back");
-        Tap("Back");
+        Tap("Select");
         Assert.Equal("harry", Data.CurrentSpellItem.id);
         Assert.Equal("harry", Controller.playerCharacter.spell.spellName);
     }
@@ -254,40 +257,6 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void PlayerDataSurvivesSaveAndLoad()
-    {
-        Data.Coins = 1000;
-        Assert.True(Data.BuyCharacter(Character("ron")));
-        Assert.True(Data.BuyCharacter(Character("dobby")));
-        Data.CurrentCharacterItem = Character("ron");
-        Assert.True(Data.BuySpell(Character("ron"), Spell("hermione")));
-        Data.CurrentSpellItem = Spell("hermione");
-        Data.HighScore = 12;
-        Data.IsTutorialPassed = true;
-        Data.IsTakenAGift = true;
-        Data.Coins = 777;
-
-        Relaunch(1);
-        Assert.Equal(777, Data.Coins);
-        Assert.Equal("777", Text("Count"));
-        Assert.Equal(12, Data.HighScore);
-        Assert.Equal("High Score: 12", Text("HighScore"));
-        Assert.True(Data.IsTutorialPassed);
-        Assert.True(Data.IsTakenAGift);
-        Assert.False(Data.AllCharacters);
-        Assert.True(Data.IsCharacterAvailable(Character("harry")));
-        Assert.True(Data.IsCharacterAvailable(Character("dobby")));
-        Assert.True(Data.IsSpellForCharacterAvailable(Character("ron"), Spell("hermione")));
-        Assert.True(Data.IsSpellForCharacterAvailable(Character("ron"), Spell("ron")));
-        Assert.False(Data.IsSpellForCharacterAvailable(Character("harry"), Spell("hermione")));
-        Assert.Equal("ron", Data.CurrentCharacterItem.id);
-        Assert.Equal("hermione", Data.CurrentSpellItem.id);
-        Assert.Equal("dobby", Data.GetSpellId(Character("dobby")));
-        Assert.StartsWith("ron", Controller.playerCharacter.name);
-        Assert.Equal("hermione", Controller.playerCharacter.spell.spellName);
-    }
-
-    [Fact]
     public void PurchasesFailUnpaidAndPayTheirRewardWhenPaid()
     {
         Tap("Shop");
@@ -296,6 +265,11 @@ public class RuleTests : Play
         Assert.True(Game.Tap("Pack1"));
         Game.Wait(0.5f);
         Assert.True(bank.messagePanel.activeSelf);
+        Assert.Equal("Purchase failed!", bank.messageText.text);
+        // The failure ended the purchasing, whose message would else write over the next one.
+        Game.Wait(1);
+        Assert.True(Game.Tap("Pack2"));
+        Game.Wait(0.6f);
         Assert.Equal("Purchase failed!", bank.messageText.text);
         Assert.Equal(0, Data.Coins);
 
@@ -309,15 +283,14 @@ public class RuleTests : Play
             Assert.Equal(coins + rewards[i], Data.Coins);
         }
         Assert.True(Appodeal.bannerShown);
-        Tap("NoAds");
-        Assert.False(Appodeal.bannerShown);
-        Assert.True(bank.buyNoAdsChecker.activeSelf);
-        Assert.False(Data.AllCharacters);
         Assert.False(bank.buyAllChecker.activeSelf);
 
         Tap("BuyAll");
         Assert.True(Data.AllCharacters);
         Assert.True(bank.buyAllChecker.activeSelf);
+        Assert.True(bank.buyNoAdsChecker.activeSelf);
+        Assert.False(Appodeal.bannerShown);
+        Assert.Equal(-1, PlayerPrefs.GetInt("BannerAds"));
         foreach (CharacterGameItem character in Vars.Instance.characterGameItems)
         {
             Assert.True(Data.IsCharacterAvailable(character), character.id);
@@ -337,6 +310,7 @@ public class RuleTests : Play
         Assert.True(Appodeal.bannerShown);
         UnityPurchasing.paysForTests = true;
         Tap("NoAds");
+        Assert.False(Appodeal.bannerShown);
 
         Relaunch(1);
         Game.Wait(2);
