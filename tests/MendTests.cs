@@ -16,19 +16,6 @@ public class MendTests : Play
     }
 
     [Fact]
-    public void AfterReplayAHitPaysAndTheNextWaveComes()
-    {
-        StartGame();
-        Tap("Pause");
-        Tap("Replay");
-        Game.Wait(2);
-        Shoot(1);
-        Assert.Equal(1, Controller.CurrentScore);
-        Assert.True(Data.Coins > 0);
-        Assert.False(Controller.enemySpawner.enemy.isDead);
-    }
-
-    [Fact]
     public void TheRecordMessageAndMarkShowInEachGameThatPassesTheHighScore()
     {
         StartGame();

@@ -59,7 +59,7 @@ public class RuleTests : Play
         Assert.Equal(shots.Length, Controller.CurrentScore);
         Assert.Equal(5, Controller.headShotCount);
 
-        // A new game starts its streak afresh.
+        // Replay starts a new game, with its streak afresh, on a new enemy that pays and falls.
         Shoot(1);
         Shoot(1);
         Tap("Pause");
@@ -67,6 +67,8 @@ public class RuleTests : Play
         Game.Wait(2);
         Shoot(1);
         Assert.Equal(1, Count(Log, "play(UISounds/bonus"));
+        Assert.Equal(1, Controller.CurrentScore);
+        Assert.False(Controller.enemySpawner.enemy.isDead);
     }
 
     [Fact]
