@@ -408,14 +408,12 @@ namespace UnityEngine
         public float r;
         public float g;
         public float b;
-        public float a;
 
         public Color(float r, float g, float b)
         {
             this.r = r;
             this.g = g;
             this.b = b;
-            this.a = 1f;
         }
 
         public Color(float r, float g, float b, float a)
@@ -423,7 +421,6 @@ namespace UnityEngine
             this.r = r;
             this.g = g;
             this.b = b;
-            this.a = a;
         }
 
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }

@@ -40,7 +40,6 @@ namespace UnityEngine
 
         public Quaternion localRotation
         {
-            get { return localRotationValue; }
             set { localRotationValue = Quaternion.Normalize(value); }
         }
 
@@ -90,7 +89,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 right
