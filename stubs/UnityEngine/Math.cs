@@ -416,14 +416,7 @@ namespace UnityEngine
             this.b = b;
         }
 
-        public Color(float r, float g, float b, float a)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-        }
-
-        public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+        public static Color white { get { return new Color(1f, 1f, 1f); } }
     }
 
     [Serializable]

@@ -71,7 +71,7 @@ namespace UnityEngine
             foreach (FieldInfo field in SerializedFields(target.GetType()))
             {
                 Type type = field.FieldType;
-                if ((object)field.GetValue(target) != null || typeof(Object).IsAssignableFrom(type) || type.IsValueType)
+                if (field.GetValue(target) != null || typeof(Object).IsAssignableFrom(type) || type.IsValueType)
                 {
                     continue;
                 }

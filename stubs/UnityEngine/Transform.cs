@@ -117,7 +117,7 @@ namespace UnityEngine
                 {
                     parentTransform.children.Remove(this);
                 }
-                parentTransform = parent == null ? null : parent;
+                parentTransform = parent;
                 if (parentTransform != null)
                 {
                     parentTransform.children.Add(this);
