@@ -403,8 +403,7 @@ public class CharacterShopScreen : ShopScreen
 
     protected override void HideAnimation()
     {
-        // This calls ShowAnimation on the base, not HideAnimation.
-        base.ShowAnimation();
+        base.HideAnimation();
 
         spellPanelAnimator.CrossFade("hide", 0);
 

@@ -110,9 +110,9 @@ public class EnemySpawner : MonoBehaviour
         while (currentTower.transform.position.x > posX)
         {
             MovingTower(currentTower);
-            // Inner loop runs within one frame; the spare's leftward position is not frame-timed
-            // while the current tower moves.
-            while (spareTower.transform.position.x > finishPosX)
+            // The spare scrolls on to the finish point a step each frame while the current tower
+            // moves.
+            if (spareTower.transform.position.x > finishPosX)
             {
                 MovingTower(spareTower);
             }

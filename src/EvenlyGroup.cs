@@ -215,7 +215,7 @@ public class EvenlyGroup : MonoBehaviour
                         // when the last button is done; a float holds whole counts exactly.
                         if (_buttonsCount == arrayButtons.Count)
                         {
-                            GO_Container.SetActive(true);
+                            GO_Container.SetActive(false);
                         }
                     })
                 )

@@ -230,9 +230,11 @@ public class GameController : MonoBehaviour
     void RetryToEnemyShot()
     {
         Debug.Log("**************************");
-        // This runs on any state change, so it checks again that the game has actually resumed.
+        // This runs on any state change until the game has actually resumed, and answers the miss
+        // once.
         if (CurrentState == GameState.Game)
         {
+            onStateChanged -= RetryToEnemyShot;
             BulletsMiss(string.Empty);
         }
     }

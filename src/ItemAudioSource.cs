@@ -40,11 +40,13 @@ public class ItemAudioSource : MonoBehaviour
 
 		if (dataSound.isNative == true)
 		{
+			this.audioType = AUDIO_TYPE.EFFECT;
+			this.dataSound = dataSound;
 			if (dataSound.fileSoundID != -1)
 			{
 				try 
 				{
-					streamID = AndroidNativeAudio.play(dataSound.fileSoundID, dataSound.volume * ManagerSounds.volumeGlobalEffects, -1, 1, 0, 1);
+					streamID = AndroidNativeAudio.play(dataSound.fileSoundID, dataSound.volume * ManagerSounds.volumeGlobalEffects, -1, 1, looped ? -1 : 0, 1);
 				} catch (System.Exception ex) {
 				}
 			}
@@ -82,11 +84,13 @@ public class ItemAudioSource : MonoBehaviour
 
 		if (dataSound.isNative == true)
 		{
+			this.audioType = AUDIO_TYPE.BACKGROUND;
+			this.dataSound = dataSound;
 			if (dataSound.fileSoundID != -1)
 			{
 				try 
 				{
-					streamID = AndroidNativeAudio.play(dataSound.fileSoundID, dataSound.volume * ManagerSounds.volumeGlobalEffects, -1, 1, -1, 1);
+					streamID = AndroidNativeAudio.play(dataSound.fileSoundID, dataSound.volume * ManagerSounds.volumeGlobalBackgrounds, -1, 1, -1, 1);
 				} catch (System.Exception ex) {
 				}
 			}
@@ -152,7 +156,7 @@ public class ItemAudioSource : MonoBehaviour
 
 	public void StopSound()
 	{
-		if (dataSound.isNative == true)
+		if (dataSound != null && dataSound.isNative == true)
 		{
 			if (dataSound.fileSoundID != -1 && streamID != -1)
 			{

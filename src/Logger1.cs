@@ -16,10 +16,10 @@ public class Logger1 : MonoBehaviour
     void Awake()
     {
         Debug.Log("----------- Awake - Logger");
-        // A second copy destroys its object, yet the next line still makes it the instance.
         if (instance != null && instance != this)
         {
             Destroy(this.gameObject);
+            return;
         }
         instance = this;
         AddMessage("----------- Awake - Logger");

@@ -33,6 +33,7 @@ public class ManagerAds : MonoBehaviour, IBannerAdListener, IRewardedVideoAdList
         if (instance != null && instance != this)
         {
             Destroy(this.gameObject);
+            return;
         }
         instance = this;
         DontDestroyOnLoad(this.gameObject);

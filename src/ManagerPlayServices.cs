@@ -22,6 +22,7 @@ public class ManagerPlayServices : MonoBehaviour
         if (instance != null && instance != this)
         {
             Destroy(this.gameObject);
+            return;
         }
         instance = this;
         DontDestroyOnLoad(this.gameObject);

@@ -28,6 +28,7 @@ public class ManagerPlugin : MonoBehaviour
         if (instance != null && instance != this)
         {
             Destroy(this.gameObject);
+            return;
         }
         instance = this;
         // Helpers get this object's name so native code can send messages back to its methods,

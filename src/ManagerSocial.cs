@@ -16,6 +16,7 @@ public class ManagerSocial : MonoBehaviour
 		if( instance != null && instance != this ) 
 		{
 			Destroy(this.gameObject);
+			return;
 		}
 		instance = this;
 

@@ -38,6 +38,7 @@ public class ManagerSounds : MonoBehaviour
 		if( instance != null && instance != this ) 
 		{
 			Destroy (this.gameObject);
+			return;
 		}
 		instance = this;
 
@@ -239,9 +240,9 @@ public class ManagerSounds : MonoBehaviour
 
 		for (int i = 0; i < instance.arrayItemAudioSource.Count; i++) 
 		{
-			if( instance.arrayItemAudioSource[i].dataSound != null && instance.arrayItemAudioSource[i].dataSound.sound != null )
+			if( instance.arrayItemAudioSource[i].dataSound != null )
 			{
-				if( instance.arrayItemAudioSource[i].dataSound.sound.name == soundName )
+				if( instance.arrayItemAudioSource[i].dataSound.sound != null && instance.arrayItemAudioSource[i].dataSound.sound.name == soundName )
 				{					
 					instance.arrayItemAudioSource[i].StopSound();
 					return;

@@ -43,7 +43,7 @@ public class UIManager : MonoBehaviour
 			iTween.ValueTo (this.gameObject, iTween.Hash (
 				"from", prevValue,
 				"to", GameController.Instance.playerData.Coins,
-				"EaseType ", iTween.EaseType.easeInQuad,
+				"EaseType", iTween.EaseType.easeInQuad,
 				"time", 0.1f,
 				"onupdate", (System.Action<object>)((newValue) => {
 					float value = (float)newValue;

@@ -1,3 +1,5 @@
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using AppodealAds.Unity.Api;
 using Facebook.Unity;
 using UnityEngine;
@@ -67,6 +69,19 @@ public class JobTests : Play
         Assert.Contains("ParticleHitChar(Clone)", world);
         Assert.Contains("Diamond(Clone)", world);
 
+        // An overlay that stops time just as the old tower has scrolled out holds both towers, and
+        // they go on after it.
+        EnemySpawner spawner = Controller.enemySpawner;
+        for (int frame = 0; frame < 300 && (spawner.spareTower.transform.position.x > spawner.spawnPosX || spawner.spareTower.transform.position.x <= spawner.finishPosX); frame++)
+        {
+            EngineHost.Frame();
+        }
+        Assert.True(spawner.spareTower.transform.position.x > spawner.finishPosX);
+        EngineHost.Send(Game.Find("ManagerSocial"), "OnHideUnity", "False");
+        Vector3 arriving = spawner.currentTower.transform.position;
+        Assert.True(Task.Run(() => Game.Wait(0.5f)).Wait(5000), "frames run while time stands still");
+        Assert.Equal(arriving, spawner.currentTower.transform.position);
+        EngineHost.Send(Game.Find("ManagerSocial"), "OnHideUnity", "True");
         Game.Wait(2);
         Assert.False(Controller.enemySpawner.enemy.isDead);
         Assert.True(Controller.playerCharacter.isReadyForShot);
@@ -96,6 +111,8 @@ public class JobTests : Play
         StartGame();
         Tap("Pause");
         Assert.Equal(State.Pause, Controller.CurrentState);
+        Tap("Mute");
+        Assert.Contains("AndroidNativeAudio.setVolume(stream 1: UISounds/paper_scroll.mp3, volume 0)", Log);
         Tap("Home");
         Assert.Equal(State.Start, Controller.CurrentState);
         Assert.False(Controller.enemySpawner.currentTower.gameObject.activeSelf);
@@ -106,9 +123,15 @@ public class JobTests : Play
         Game.Wait(2);
         Assert.True(GameController.missed);
         Assert.NotEqual(CharacterState.Dead, Controller.playerCharacter.currentState);
-        Tap("Continue");
-        Game.Wait(1);
+        Assert.True(Game.Tap("Continue"));
+        Game.Wait(0.8f);
+        Assert.True(Game.Tap("Pause"));
+        Game.Wait(0.5f);
+        Assert.True(Game.Tap("Continue"));
+        Game.Wait(3);
         Assert.Equal(CharacterState.Dead, Controller.playerCharacter.currentState);
+        // The miss is answered once, not again on the later resume.
+        Assert.Equal(2, Regex.Matches(Log, "0-0-0----------  2").Count);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -31,5 +32,21 @@ public class MendTests : Play
         Miss();
         Assert.Equal(3, Data.HighScore);
         Assert.True(Screen<FinishScreen>().recordImage.enabled);
+    }
+
+    [Fact]
+    public void ASecondManagerLeavesTheFirstInPlace()
+    {
+        ManagerSounds sounds = ManagerSounds.Instance;
+        ManagerAds ads = ManagerAds.Instance;
+        ManagerPlayServices playServices = ManagerPlayServices.Instance;
+        new GameObject("ManagerSounds").AddComponent<ManagerSounds>();
+        new GameObject("ManagerAds").AddComponent<ManagerAds>();
+        new GameObject("ManagerPlayServices").AddComponent<ManagerPlayServices>();
+        Game.Wait(1);
+        Assert.Same(sounds, ManagerSounds.Instance);
+        Assert.Same(ads, ManagerAds.Instance);
+        Assert.Same(playServices, ManagerPlayServices.Instance);
+        Assert.Single(Regex.Matches(Log, "Authenticate"));
     }
 }
