@@ -1,5 +1,5 @@
 using System.Text.RegularExpressions;
-using System.Threading.Tasks;
+using System.Threading;
 using AppodealAds.Unity.Api;
 using Facebook.Unity;
 using UnityEngine;
@@ -79,7 +79,10 @@ public class JobTests : Play
         Assert.True(spawner.spareTower.transform.position.x > spawner.finishPosX);
         EngineHost.Send(Game.Find("ManagerSocial"), "OnHideUnity", "False");
         Vector3 arriving = spawner.currentTower.transform.position;
-        Assert.True(Task.Run(() => Game.Wait(0.5f)).Wait(5000), "frames run while time stands still");
+        Thread frames = new Thread(() => Game.Wait(0.5f));
+        frames.IsBackground = true;
+        frames.Start();
+        Assert.True(frames.Join(5000), "frames run while time stands still");
         Assert.Equal(arriving, spawner.currentTower.transform.position);
         EngineHost.Send(Game.Find("ManagerSocial"), "OnHideUnity", "True");
         Game.Wait(2);
