@@ -27,12 +27,12 @@ public class EnemyDropAnimator : MonoBehaviour
         // coinsToDiamond throws.
         for (int i = 0; i < coinsCount%coinsToDiamond; i++)
         {
-            toRemove.Add(Instantiate(coinPrefab, position, Quaternion.Euler(0, 0, Random.Range(0f, 360f))) as GameObject);
+            toRemove.Add(Instantiate(coinPrefab, position, Quaternion.Euler(0, 0, Random.Range(0f, 360f))));
         }
 
         for (int i = 0; i < coinsCount/coinsToDiamond; i++)
         {
-            toRemove.Add(Instantiate(diamondPrefab, position, Quaternion.Euler(0, 0, Random.Range(0f, 360f))) as GameObject);
+            toRemove.Add(Instantiate(diamondPrefab, position, Quaternion.Euler(0, 0, Random.Range(0f, 360f))));
         }
     }
 }

@@ -30,11 +30,11 @@ public class Player : Character
 	public override void Shot()
 	{
 		GameController.missed = false;
-		Object.Instantiate<Spell>(this.spell, this.shotPoint.position, this.shotPoint.rotation).SetBulletOptions(false);
+		Instantiate(this.spell, this.shotPoint.position, this.shotPoint.rotation).SetBulletOptions(false);
 		if (this.spell.prefabParticleShoot)
 		{
-			GameObject gameObject = (GameObject) Object.Instantiate(this.spell.prefabParticleShoot, this.shotPoint.position, Quaternion.Euler(new Vector3(360f - this.shotPoint.eulerAngles.z, 90f, 0f)));
-			gameObject.GetComponent<ItemParticle>().TriggerAction();
+			GameObject particle = Instantiate(this.spell.prefabParticleShoot, this.shotPoint.position, Quaternion.Euler(new Vector3(360f - this.shotPoint.eulerAngles.z, 90f, 0f)));
+			particle.GetComponent<ItemParticle>().TriggerAction();
 		}
 		this.StartCoroutine(this.DelayBack());
 	}
@@ -88,11 +88,11 @@ public class Player : Character
 
 	private void RotateShoulder(Vector3 direction, int type)
 	{
-		if ((double)this.shoulder.rotation.eulerAngles.z >= 355.0)
+		if (this.shoulder.rotation.eulerAngles.z >= 355f)
 		{
 			this.shoulder.rotation = Quaternion.Euler(Vector3.zero);
 		}
-		if ((double)this.shoulder.rotation.eulerAngles.z <= (double)this.maxAngle)
+		if (this.shoulder.rotation.eulerAngles.z <= this.maxAngle)
 		{
 			if (type == 1)
 			{
@@ -110,11 +110,11 @@ public class Player : Character
 		if (collision.tag == "bullet")
 		{
 			this.SetCharacterState(Character.CharacterState.Dead);
-			Spell component = collision.transform.parent.GetComponent<Spell>();
-			if (component.prefabParticleHitBonus)
+			Spell spell = collision.transform.parent.GetComponent<Spell>();
+			if (spell.prefabParticleHitBonus)
 			{
-				GameObject gameObject = (GameObject) Object.Instantiate(component.prefabParticleHitBonus, base.transform.position, Quaternion.Euler(new Vector3(0f, 0f, 0f)));
-				gameObject.GetComponent<ItemParticle>().TriggerAction();
+				GameObject particle = Instantiate(spell.prefabParticleHitBonus, base.transform.position, Quaternion.Euler(Vector3.zero));
+				particle.GetComponent<ItemParticle>().TriggerAction();
 			}
 		}
 	}
@@ -123,8 +123,8 @@ public class Player : Character
 	{
 		if (spell.prefabParticleHitBonus)
 		{
-			GameObject gameObject = (GameObject) Object.Instantiate(spell.prefabParticleHitBonus, new Vector3(base.transform.position.x, base.transform.position.y, 0f), Quaternion.Euler(new Vector3(0f, 0f, 0f)));
-			gameObject.GetComponent<ItemParticle>().TriggerAction();
+			GameObject particle = Instantiate(spell.prefabParticleHitBonus, new Vector3(base.transform.position.x, base.transform.position.y, 0f), Quaternion.Euler(Vector3.zero));
+			particle.GetComponent<ItemParticle>().TriggerAction();
 		}
 	}
 }
