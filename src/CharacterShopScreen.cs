@@ -228,12 +228,7 @@ public class CharacterShopScreen : ShopScreen
         // coin hint animation plays instead.
         if (GameController.Instance.BuyCharacterItem(currentShopItem.gameItem))
         {
-            GAResourceFlowType gAResourceFlowType = GAResourceFlowType.Sink;
-            string resource_currency = "Coin";
-            int amount = currentShopItem.gameItem.price;
-            string item_type = "Character";
-            string item_id = currentShopItem.gameItem.id;
-            GameAnalytics.NewResourceEvent(gAResourceFlowType, resource_currency, amount, item_type, item_id);
+            GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, "Coin", currentShopItem.gameItem.price, "Character", currentShopItem.gameItem.id);
 
             // Reset buttons.
             buyText.gameObject.SetActive(false);

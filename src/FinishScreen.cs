@@ -244,14 +244,7 @@ public class FinishScreen : Screen
         // logged amount matches what was spent.
         if (GameController.Instance.SpendCoins(BuyBackPrice))
         {
-            {
-                GAResourceFlowType gAResourceFlowType = GAResourceFlowType.Sink;
-                string resource_currency = "Coin";
-                int amount = BuyBackPrice;
-                string item_type = "Revive";
-                string item_id = "Revive";
-                GameAnalytics.NewResourceEvent(gAResourceFlowType, resource_currency, amount, item_type, item_id);
-            }
+            GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, "Coin", BuyBackPrice, "Revive", "Revive");
             BuyBack();
             GameAnalytics.NewDesignEvent("Revive:Coin");
         }
@@ -362,7 +355,7 @@ public class FinishScreen : Screen
 
             // CurrentScore is greater than zero in this branch, so the division is safe. A ratio
             // of 8 headshots out of 11 is about 0.73, which earns 3 stars.
-            float shotRation = (float)GameController.Instance.headShotCount / (float)GameController.Instance.CurrentScore;
+            float shotRation = (float)GameController.Instance.headShotCount / GameController.Instance.CurrentScore;
 
             // Bigger than 70% of head shots.
             if (0.7 < shotRation && 10 < GameController.Instance.CurrentScore)
