@@ -19,8 +19,8 @@ public class Enemy : Character
         currentEnemySpell = spell;
 
         // The aim point is the player position plus an offset set per enemy.
-        Vector3 ab = GameController.Instance.playerCharacter.transform.position + shiftForTarget;
-        Vector2 direction = (ab - shoulder.position).normalized;
+        Vector3 aimPoint = GameController.Instance.playerCharacter.transform.position + shiftForTarget;
+        Vector2 direction = (aimPoint - shoulder.position).normalized;
         // LookRotation over a 2D direction gives a pitch in x; it is copied into z to rotate the
         // shoulder in the plane.
         Quaternion rotation = Quaternion.LookRotation(direction);
@@ -67,7 +67,7 @@ public class Enemy : Character
             raiseOnShooted(true);
             SetCharacterState(CharacterState.Dead);
 
-            var bul = collider.GetComponent<Bullet>();
+            var bullet = collider.GetComponent<Bullet>();
             // The third headshot in a row shows the bonus effect; other head shots show the normal
             // hit effect.
             if (isBonusShot)
@@ -79,7 +79,7 @@ public class Enemy : Character
                 {
                     // Converts radians to degrees with 3.14, matching how Bullet converts degrees
                     // to radians.
-                    var particle = Instantiate(spell.prefabParticleHitBonus, headTrigger.transform.position, Quaternion.Euler(new Vector3(0f, 0f, bul.angleBullet * 180f / 3.14f)));
+                    var particle = Instantiate(spell.prefabParticleHitBonus, headTrigger.transform.position, Quaternion.Euler(new Vector3(0f, 0f, bullet.angleBullet * 180f / 3.14f)));
                     particle.GetComponent<ItemParticle>().TriggerAction();
                 }
             }
@@ -88,7 +88,7 @@ public class Enemy : Character
                 var spell = collider.transform.parent.GetComponent<Spell>();
                 if (spell.prefabParticleHitChar)
                 {
-                    var particle = Instantiate(spell.prefabParticleHitChar, headTrigger.transform.position, Quaternion.Euler(new Vector3(0f, 0f, bul.angleBullet * 180f / 3.14f)));
+                    var particle = Instantiate(spell.prefabParticleHitChar, headTrigger.transform.position, Quaternion.Euler(new Vector3(0f, 0f, bullet.angleBullet * 180f / 3.14f)));
                     particle.GetComponent<ItemParticle>().TriggerAction();
                 }
             }
@@ -108,12 +108,12 @@ public class Enemy : Character
             raiseOnShooted(false);
             SetCharacterState(CharacterState.Dead);
 
-            var bul = collider.GetComponent<Bullet>();
+            var bullet = collider.GetComponent<Bullet>();
 
             var spell = collider.transform.parent.GetComponent<Spell>();
             if (spell.prefabParticleHitChar)
             {
-                var particle = Instantiate(spell.prefabParticleHitChar, bodyTrigger.transform.position, Quaternion.Euler(new Vector3(0f, 0f, bul.angleBullet * 180f / 3.14f)));
+                var particle = Instantiate(spell.prefabParticleHitChar, bodyTrigger.transform.position, Quaternion.Euler(new Vector3(0f, 0f, bullet.angleBullet * 180f / 3.14f)));
                 particle.GetComponent<ItemParticle>().TriggerAction();
             }
             

@@ -40,18 +40,18 @@ public class ManagerPlugin : MonoBehaviour
     {
         if ( enableCommon) {
             //init common helper 
-            var helper1 = new AndroidJavaClass( instance.prefix + ".CommonHelper");
-            helper1.CallStatic("InitHelper", gameObject.name);
+            var commonHelper = new AndroidJavaClass( instance.prefix + ".CommonHelper");
+            commonHelper.CallStatic("InitHelper", gameObject.name);
         }
         if( enableCamera) {
             //init Camera helper 
-            var helper2 = new AndroidJavaClass(instance.prefix + ".CameraHelper");
-            helper2.CallStatic("InitHelper", gameObject.name);
+            var cameraHelper = new AndroidJavaClass(instance.prefix + ".CameraHelper");
+            cameraHelper.CallStatic("InitHelper", gameObject.name);
         }
         if( enableProximitySensor) {
             //init ProximitySensor helper 
-            var helper3 = new AndroidJavaClass(instance.prefix + ".ProximitySensorHelper");
-            helper3.CallStatic("InitHelper", gameObject.name);
+            var proximitySensorHelper = new AndroidJavaClass(instance.prefix + ".ProximitySensorHelper");
+            proximitySensorHelper.CallStatic("InitHelper", gameObject.name);
         }
     }
 

@@ -165,7 +165,7 @@ public class PlayerData
         if (PlayerPrefs.HasKey("Data"))
         {
             string json = PlayerPrefs.GetString("Data");
-            playerData = (PlayerData) JsonUtility.FromJson<PlayerData>(json);
+            playerData = JsonUtility.FromJson<PlayerData>(json);
         }
         return playerData;
     }
@@ -179,23 +179,23 @@ public class PlayerData
 
     private void AddAllItems()
     {
-        foreach (CharacterGameItem current in Vars.Instance.characterGameItems)
+        foreach (CharacterGameItem characterItem in Vars.Instance.characterGameItems)
         {
             PlayerData.Character character;
-            if (this.IsCharacterAvailable(current))
+            if (this.IsCharacterAvailable(characterItem))
             {
-                character = this.availableCharacters.Find((PlayerData.Character item) => item.id == current.id);
+                character = this.availableCharacters.Find((PlayerData.Character item) => item.id == characterItem.id);
             }
             else
             {
-                character = new PlayerData.Character(current);
+                character = new PlayerData.Character(characterItem);
                 this.availableCharacters.Add(character);
             }
-            foreach (GameItem current2 in Vars.Instance.spellGameItems)
+            foreach (GameItem spellItem in Vars.Instance.spellGameItems)
             {
-                if (!this.IsSpellForCharacterAvailable(current, current2))
+                if (!this.IsSpellForCharacterAvailable(characterItem, spellItem))
                 {
-                    PlayerData.Spell item = new PlayerData.Spell(current2.id);
+                    PlayerData.Spell item = new PlayerData.Spell(spellItem.id);
                     character.spells.Add(item);
                 }
             }
