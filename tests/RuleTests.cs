@@ -5,7 +5,8 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on: pay, stars, revive price, gift, shops, rating, storage, store, guards.
+/// The rules the features rest on: pay, stars, revive price, gift, shops, rating, storage, store,
+/// guards.
 /// </summary>
 public class RuleTests : Play
 {

@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The handlers that ended in nothing and the slips that gave wrong results.
+/// Handlers that once did nothing and slips that once gave wrong results.
 /// </summary>
-public class MendTests : Play
+public class RegressionTests : Play
 {
     [Fact]
     public void ThePauseScreensLeaderboardShowsTheLeaderboard()

@@ -8,9 +8,9 @@ using CharacterState = Character.CharacterState;
 using State = GameController.GameState;
 
 /// <summary>
-/// One test a job of the game, played from a fresh launch as a user plays it.
+/// One test a feature of the game, played from a fresh launch as a user plays it.
 /// </summary>
-public class JobTests : Play
+public class FeatureTests : Play
 {
     [Fact]
     public void LaunchShowsTheStartScreenAndStartsTheServices()
